@@ -11,7 +11,7 @@ public class AdReciever : MonoBehaviour {
     public void OnEndAd()
     {
         Singleton<SoundManager>.Instance.ResumeBGM();
-        if(Singleton<GameSceneManager>.Instance.GetCurrSceneType() != SCENE_TYPE.NONE)
+        if(Singleton<GameSceneManager>.Instance.GetCurrSceneType() != SceneType.None)
         {
             GarmeRen.Singleton<GarmeRen.AdManager>.Instance.ShowBanner();
         }

@@ -18,12 +18,14 @@ public class BookmarkToggle : ButtonBase
     bool isSamiljeol;
     TutorialStep currTutoStep;
 
+    protected virtual Color EnableColor { get { return GlobalValue.constData.gameColor.bookMarkEnable_ingame; } }
+    protected virtual Color DisableColor { get { return GlobalValue.constData.gameColor.bookMarkDisable_ingame; } }
     
     public void PreInitBookMarkButton()
     {
         this.bookmarkBG.color = GlobalValue.constData.gameColor.bookMarkBG;
         this.bookmarkBG.GetComponent<Shadow>().effectColor = GlobalValue.constData.gameColor.bookmarkShadow;
-        this.bookmarkIcon.color = GlobalValue.constData.gameColor.bookMarkDisable_ingame;
+        this.bookmarkIcon.color = DisableColor;
     }
 
     public void InitBookMarkButton(int quizNum, bool isSamiljeol, bool isOn, TutorialStep currTutoStep)
@@ -70,7 +72,7 @@ public class BookmarkToggle : ButtonBase
 
     public void ChangeBookMarkIcon(bool isOn, bool isFade = false)
     {
-        Color changeColor = isOn ? GlobalValue.constData.gameColor.bookMarkEnable_ingame : GlobalValue.constData.gameColor.bookMarkDisable_ingame;
+        Color changeColor = isOn ? EnableColor : DisableColor;
         // Finishes any running colour tween first so quick repeated toggles never leave the icon
         // on an old colour.
         this.bookmarkIcon.DOComplete();

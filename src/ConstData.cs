@@ -1,4 +1,3 @@
-using MIVAREXLib;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// visibly.
 /// </summary>
 [System.Serializable]
-public class GameColor
+public partial class GameColor
 {
     public Color bgColor = Color.white;
     public Color mainColor1 = Color.white;
@@ -87,7 +86,7 @@ public class GameColor
 /// below is taken from here at runtime, so edits apply without code changes.
 /// </summary>
 [CreateAssetMenu(fileName = "ConstData", menuName = "Const", order = 1)]
-public class ConstData : ScriptableObject
+public partial class ConstData : ScriptableObject
 {
     public GameColor gameColor;
     public SystemLanguage quizLang;

@@ -1,4 +1,3 @@
-using MIVAREXLib;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -117,7 +116,7 @@ public class InGameManager : Singleton<InGameManager>
                 StartCoroutine(backButton.ShowButton(0.2f));
 
                 isSammiljeol = GlobalValue.bookmarkIsSamiljeol;
-                quizData = QuizDataManager.Instance.GetQuizByQuizNum(GlobalValue.bookmarkIsSamiljeol ? QuizDataType.Samiljeol : QuizDataType.Original,
+                quizData = QuizDataManager.Instance.GetQuizByQuizNum(GlobalValue.bookmarkIsSamiljeol ? QuizDataType.SamilJeol : QuizDataType.Normal,
                     GlobalValue.bookmarkQuizNum);
                 break;
             default:                    // 미션전이나, 다른 모드는 아직 없기때문에 엔드선언

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GarmeRen;
-using ProP.EditorExtention;
 using SmartLocalization;
 
 public class Main : MonoBehaviour

@@ -107,8 +107,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
   public void DeleteAllData() {
     ES2.Delete(userInfoFilePath);
     ES2.Delete(bookmarkNumFilePath);
-    // The bookmark flag tag is not deleted here, so after a reset it can outlive the number list
-    // it pairs with.
+    ES2.Delete(bookmarkIsSamiljeolPath);
     ES2.Delete(adVideoFilePath);
     PlayerPrefs.DeleteAll();
   }

@@ -6,17 +6,13 @@ namespace HutongGames.PlayMaker.Actions
     [ActionCategory("QP_InGame")]
     public class FeedbackAction : FsmStateAction
     {
-        /// <summary>
-        /// Never assigned, so the stop in OnExit does not run and the feedback coroutine is not
-        /// stopped on exit.
-        /// </summary>
         private Coroutine feedbackRoutine;
 
         public override void OnEnter()
         {
             base.OnEnter();
 
-            StartCoroutine(InGameManager.Instance.PlayFeedbackAnimationRoutine());
+            feedbackRoutine = StartCoroutine(InGameManager.Instance.PlayFeedbackAnimationRoutine());
         }
 
         public override void OnExit()

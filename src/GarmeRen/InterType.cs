@@ -1,0 +1,8 @@
+namespace GarmeRen
+{
+    public enum InterType
+    {
+        Admob,
+        Iron
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StarLackPopup : PopupBase
+{
+    [SerializeField]
+    private Text descText;
+
+    public override void PreInit()
+    {
+        base.PreInit();
+        CountryManager.SetTextValue("starLackDesc", descText);
+    }
+}
