@@ -14,6 +14,7 @@ public static class Game
 {
     public static SceneBuilder Scene { get; private set; }
 
+    static bool paused;
     static bool? bannerShown;
     static string lastSound;
 
@@ -27,13 +28,19 @@ public static class Game
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         UnityEngine.Screen.width = 720;
         UnityEngine.Screen.height = 1280;
+        paused = false;
         bannerShown = null;
         lastSound = null;
         Scene = SceneBuilder.Build(dev);
         for (int i = 0; i < 3; i++) Engine.Step();
     }
 
-    public static void Wait(float seconds) { Engine.Advance(seconds); }
+    // A paused app runs no frames: only the device's clock moves on.
+    public static void Wait(float seconds)
+    {
+        if (paused) System.Threading.Thread.Sleep((int)(seconds * 1000));
+        else Engine.Advance(seconds);
+    }
 
     public static void Back()
     {
@@ -43,7 +50,11 @@ public static class Game
 
     public static void Focus(bool on) { Engine.SendToAll("OnApplicationFocus", on); }
 
-    public static void Pause(bool on) { Engine.SendToAll("OnApplicationPause", on); }
+    public static void Pause(bool on)
+    {
+        paused = on;
+        Engine.SendToAll("OnApplicationPause", on);
+    }
 
     public static void Quit() { Engine.SendToAll("OnApplicationQuit"); }
 
@@ -56,10 +67,8 @@ public static class Game
     public static void Tap(string nameWithIndex)
     {
         string name = nameWithIndex;
-        int n = 1;
-        int hash = nameWithIndex.LastIndexOf('#');
-        if (hash > 0 && int.TryParse(nameWithIndex.Substring(hash + 1), out n)) name = nameWithIndex.Substring(0, hash);
-        else n = 1;
+        int n = 1, hash = nameWithIndex.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(nameWithIndex.Substring(hash + 1), out var k)) { name = nameWithIndex.Substring(0, hash); n = k; }
 
         var all = Tappables();
         var found = all.Where(s => ObjName(s.gameObject) == name || Label(s.gameObject) == name).ToList();
@@ -69,8 +78,8 @@ public static class Game
 
         var go = found[n - 1].gameObject;
         var data = new PointerEventData();
-        foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        go.GetComponent<IPointerDownHandler>()?.OnPointerDown(data);
+        go.GetComponent<IPointerUpHandler>()?.OnPointerUp(data);
         var button = go.GetComponent<Button>();
         var toggle = go.GetComponent<Toggle>();
         if (button != null && button.interactable) button.onClick.Invoke();
@@ -85,21 +94,14 @@ public static class Game
         foreach (Transform t in Scene.PopupRoot)
             if (t.gameObject.activeInHierarchy && t.GetComponent<PopupBase>() != null) topPopup = t;
         foreach (Transform t in Scene.Canvas.transform)
-            Collect(t == Scene.PopupRoot ? topPopup : topPopup != null && t.name == "Screens" ? null : t, list);
+            Shown(t == Scene.PopupRoot ? topPopup : topPopup != null && t.name == "Screens" ? null : t, list);
         return list;
     }
 
-    static void Collect(Transform t, List<Selectable> list)
-    {
-        if (!Shown(t)) return;
-        var s = t.GetComponent<Selectable>();
-        if (s != null) list.Add(s);
-        foreach (Transform c in t) Collect(c, list);
-    }
-
+    // Active, on screen (slid-away parts are off it) and not faded out by a CanvasGroup.
     static bool Shown(Transform t)
     {
-        if (t == null || !t.gameObject.activeInHierarchy) return false;
+        if (t == null || !t.gameObject.activeInHierarchy || Math.Abs(t.position.x) >= 720f) return false;
         var group = t.GetComponent<CanvasGroup>();
         return group == null || group.alpha > 0.01f;
     }
@@ -142,21 +144,35 @@ public static class Game
         }
         else if (go.GetComponent<Text>() is Text text && !used.Contains(text) && Clean(text.text) != "")
             sb.AppendLine(Clean(text.text));
+        else if (go.GetComponent<Image>() is Image img && img.sprite != null && img.sprite.name != "" && !InSelectable(t))
+            sb.AppendLine("(" + img.sprite.name + ")");
         foreach (Transform c in t) Print(c, sb, used);
+    }
+
+    static bool InSelectable(Transform t)
+    {
+        for (; t != null; t = t.parent) if (t.GetComponent<Selectable>() != null) return true;
+        return false;
     }
 
     static List<Text> ShownTexts(Transform t)
     {
-        var list = new List<Text>();
-        foreach (var x in t.GetComponentsInChildren<Text>())
-            if (Shown(x.transform) && Clean(x.text) != "") list.Add(x);
-        return list;
+        return Shown<Text>(t, new List<Text>()).Where(x => Clean(x.text) != "").ToList();
     }
 
     static List<string> ShownSprites(Transform t)
     {
-        return t.GetComponentsInChildren<Image>().Where(i => i.transform != t && i.sprite != null && i.sprite.name != "")
+        return Shown<Image>(t, new List<Image>()).Where(i => i.transform != t && i.sprite != null && i.sprite.name != "")
             .Select(i => i.sprite.name).ToList();
+    }
+
+    static List<T> Shown<T>(Transform t, List<T> list) where T : Component
+    {
+        if (!Shown(t)) return list;
+        var c = t.GetComponent<T>();
+        if (c != null) list.Add(c);
+        foreach (Transform child in t) Shown(child, list);
+        return list;
     }
 
     static string Label(GameObject go)
@@ -176,6 +192,8 @@ public static class Game
         var sm = Singleton<SoundManager>.Instance;
         var bgm = SceneUtil.Get<AudioSource>(sm, "bgmSource");
         var eff = SceneUtil.Get<AudioSource>(sm, "effectSource");
-        return "music " + (bgm.mute ? "muted" : bgm.isPlaying ? "playing" : "paused") + ", sound effects " + (eff.mute ? "muted" : "on");
+        var rep = SceneUtil.Get<AudioSource>(sm, "repeatSource");
+        return "music " + (bgm.mute ? "muted" : bgm.isPlaying ? "playing" : "paused") + ", sound effects " + (eff.mute ? "muted" : "on")
+            + (rep.isPlaying && !rep.mute ? ", repeating " + rep.clip.name : "");
     }
 }

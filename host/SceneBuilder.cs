@@ -123,8 +123,8 @@ public class SceneBuilder
     {
         var s = Add<T>(name, parent);
         s.bg = Img("BG", s.transform);
-        s.starArea = BuildStarArea(s.transform);
         objects = Go("Objects", s.transform).transform;
+        s.starArea = BuildStarArea(s.transform);
         return s;
     }
 
@@ -132,7 +132,8 @@ public class SceneBuilder
     {
         var title = BuildScreen<TitleScene>("TitleScene", parent, out var objs);
         var ani = title.gameObject.AddComponent<Animator>();
-        ani.AddClip("Intro", 2f, new AnimationEvent(1.2f, "OnShowPlayButton"), new AnimationEvent(2f, "OnShowAnimationEnd"));
+        ani.AddClip("Intro", 2f, new AnimationEvent { time = 1.2f, functionName = "OnShowPlayButton" },
+            new AnimationEvent { time = 2f, functionName = "OnShowAnimationEnd" });
         Set(title, "titleAni", ani);
 
         var env = Add<EnvironmentAnimation>("Environment", objs);
@@ -212,7 +213,7 @@ public class SceneBuilder
         Set(mgr, "stageInfoCircle", circle);
 
         var eff = Add<IncorrectEffect>("IncorrectEffect", scene.transform);
-        Set(eff, "effectImage", Img("EffectImage", eff.transform, null, false));
+        Set(eff, "effectImage", Img("EffectImage", eff.transform, "red flash", false));
         Set(mgr, "incorrectEff", eff);
 
         var fsm = mgr.gameObject.AddComponent<PlayMakerFSM>();
@@ -281,7 +282,7 @@ public class SceneBuilder
         Set(ans, "answerText", Txt("AnswerText", go.transform));
         Set(ans, "oxImage", Img("OXImage", go.transform));
         Set(ans, "checkMark", Img("CheckMark", go.transform));
-        Set(ans, "oxSprites", new[] { Sprite("O"), Sprite("X"), Sprite("O (check)") });
+        Set(ans, "oxSprites", new[] { Sprite("O"), Sprite("X"), Sprite("check") });
         Set(ans, "checkMarkSprites", new[] { Sprite("correct"), Sprite("wrong") });
         Set(area, "ansButtonPrefab", ans);
         return area;
@@ -298,7 +299,7 @@ public class SceneBuilder
         Set(gauge, "gauge", Img("Gauge", gauge.transform));
         Set(gauge, "gaugeText", Txt("GaugeText", gauge.transform));
         Set(gauge, "starIcon", Img("StarIcon", gauge.transform).transform);
-        Set(gauge, "animationStar", Img("AnimationStar", gauge.transform, null, false).transform);
+        Set(gauge, "animationStar", Img("AnimationStar", gauge.transform, "reward star", false).transform);
         Set(gauge, "rewardParticle", Go("RewardParticle", gauge.transform, false));
         Set(ra, "rewardGaugeBar", gauge);
 
@@ -432,12 +433,12 @@ public class SceneBuilder
         Set(gsm, "_effectCanvas", effect);
 
         var tuto = Add<TutorialManager>("TutorialManager", effect.transform);
-        var pointer = Img("BookmarkTutoPointer", tuto.transform);
+        var pointer = Img("BookmarkTutoPointer", tuto.transform, "tutorial pointer");
         Set(tuto, "bookmarkTutoPointer", pointer.gameObject);
         Set(tuto, "bookmarkTutoText", Txt("BookmarkTutoText", pointer.transform));
 
         var star = Add<StarAnimation>("StarAnimation", effect.transform);
-        Set(star, "star", Img("Star", star.transform, null, false).transform);
+        Set(star, "star", Img("Star", star.transform, "shooting star", false).transform);
     }
 
     // Developer test components (not in the game's scene): TestAdManager's four buttons and NotificationTest.

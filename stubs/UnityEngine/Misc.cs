@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         private readonly string content;
 
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text; }
 
         public string text { get { return content; } }
@@ -27,7 +26,7 @@ namespace UnityEngine
         // Reads <output>/Resources/<path>.* for text assets.
         public static T Load<T>(string path) where T : Object
         {
-            if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object)) return null;
+            if (typeof(T) != typeof(TextAsset)) return null;
             var full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir)) return null;
@@ -57,9 +56,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-
-        public AnimationEvent() { }
-        public AnimationEvent(float time, string functionName) { this.time = time; this.functionName = functionName; }
     }
 
     // Clips come from the host (AddClip); playing one calls its events' methods on the object's behaviours as time passes them.
@@ -84,9 +80,6 @@ namespace UnityEngine
             clips.RemoveAll(c => c.state == state);
             clips.Add(new Clip { state = state, length = length, events = events.OrderBy(e => e.time).ToArray() });
         }
-
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
