@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using GoogleMobileAds.Api;
@@ -21,6 +22,10 @@ public static class Game
     public static void Start(string lang, string dataDir, bool dev = false)
     {
         Engine.Reset();
+        // A new start is a new process: the game's static fields go back to their defaults.
+        foreach (var type in typeof(Main).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         Application.platform = RuntimePlatform.Android;
         Application.systemLanguage = lang == "ko" ? SystemLanguage.Korean : lang == "en" ? SystemLanguage.English
             : lang == "ja" ? SystemLanguage.Japanese : SystemLanguage.French;
