@@ -77,7 +77,6 @@ public class StageScrollView2 : MonoBehaviour
 
         var stageLevel = Singleton<PlayerPrefsManager>.Instance.GetLastStageLevel();
 
-        // isAllClear is not used further in this method.
         var isAllClear = GameUtil.IsAllClear(stageLevel);
 
         dataModels[0] = new StageModel { stageIdx = -1, buttonType = StageButtonType.Samiljeol };
@@ -89,7 +88,7 @@ public class StageScrollView2 : MonoBehaviour
 
             // Stages before the saved stage are cleared, the saved one is playable and later ones
             // are locked. Once past the last stage, every card shows as cleared.
-            if (i < stageLevel.stageIdx)
+            if (i < stageLevel.stageIdx || isAllClear)
             {
                 dataModels[dataI].buttonType = StageButtonType.Clear;
             }
