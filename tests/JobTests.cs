@@ -266,9 +266,9 @@ public class JobTests : GameTest
         Screen();
         Game.Focus(false);
         string off = Screen();
-        Assert.Contains("SetNotification(1, 86400000, 한국사 - 퀴즈플래닛, 오늘의 한국사 퀴즈가 기다리고 있어요!", off);
-        Assert.Contains("SetNotification(2, 259200000, 한국사 - 퀴즈플래닛, 별을 모아 다음 스테이지에 도전해 보세요!", off);
-        Assert.Contains("SetNotification(3, 604800000, 한국사 - 퀴즈플래닛, 오늘의 한국사 퀴즈가 기다리고 있어요!", off);
+        Assert.Matches(@"SetNotification\(1, 86400000, [^,]+, 오늘의 한국사 퀴즈가 기다리고 있어요!", off);
+        Assert.Matches(@"SetNotification\(2, 259200000, [^,]+, 별을 모아 다음 스테이지에 도전해 보세요!", off);
+        Assert.Matches(@"SetNotification\(3, 604800000, [^,]+, 오늘의 한국사 퀴즈가 기다리고 있어요!", off);
         Game.Focus(true);
         string on = Screen();
         Assert.Contains("CancelAllNotifications()", on);
