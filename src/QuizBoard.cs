@@ -47,15 +47,11 @@ public class QuizBoard : MonoBehaviour
 
     public void InitProblemBoard(int quizNum, bool isSamiljeol, string desc, string tip, string imgPath)
     {
-        boardImage.DOKill(false);
-        boardImage.color = boardColor;
-
         quizNumText.text = "Q" + quizNum;
         Singleton<CountryManager>.Instance.SetFontByQuizLang(descText, GlobalValue.constData.quizLang);
         descText.text = desc;
         Singleton<CountryManager>.Instance.SetFontByQuizLang(tipText, GlobalValue.constData.quizLang);
         tipText.text = tip;
-        tipGroup.SetActive(false);
 
         bookmarkToggle.InitBookMarkButton(quizNum, isSamiljeol, GameUtil.IsBookmarkedNum(quizNum, isSamiljeol), Singleton<PlayerPrefsManager>.Instance.GetTutorialStep());
     }

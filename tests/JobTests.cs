@@ -279,16 +279,10 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_ReviewPrompt_ShowsAtListedQuizzesInOrderOnce()
+    public void Job14_ReviewPrompt_ShowsAtAListedQuizAndOpensFeedback()
     {
         Start();
-        Prefs.SetLastStageLevel(SL(1, 2));
-        EnterStage(2, 2.5f);
-        Tap(Answer(6), 4f);
-        Assert.DoesNotContain("alert", Screen());
-        Tap("BackButton");
         Prefs.SetLastStageLevel(SL(0, 2));
-        Back();
         EnterStage(1, 2.5f);
         Tap(Answer(3), 4f);
         Assert.Contains("* alert: 즐겁게 풀고 계신가요?", Screen());

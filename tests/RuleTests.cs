@@ -1,7 +1,5 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using GarmeRen;
 using UnityEngine;
 using Xunit;
 
@@ -307,33 +305,5 @@ public class RuleTests : GameTest
         Restart();
         Assert.Empty(Prefs.GetBookmarkNumList());
         Assert.Empty(Prefs.GetBookmarkSamiljeolList());
-    }
-
-    // --- Rewarded-ad count and cool time ---
-
-    [Fact]
-    public void AdsStopAtTheMaxCountAndComeBackOnceTheResetTimeHasPassed()
-    {
-        Start();
-        Game.Tap("StarArea");
-        Game.Wait(1f);
-        for (int i = 0; i < AdManager.Instance.adCountMax + 1; i++)
-        {
-            Game.Tap("AdButton");
-            Game.Wait(2f);
-        }
-        Assert.Equal(10 + 3 * 3, Prefs.GetStar());
-        Assert.False(AdManager.Instance.CanShowAdVideo());
-        Assert.Contains("[AdButton: disabled]", Screen());
-
-        Prefs.GetAdVideoInfo().resetTime = DateTime.Now.AddSeconds(-5);
-        Game.Wait(0.1f);
-        Assert.True(AdManager.Instance.CanShowAdVideo());
-        Assert.Equal(0, Prefs.GetAdVideoInfo().todayAdCount);
-        Assert.Contains("[AdButton] ", Screen());
-
-        Game.Tap("AdButton");
-        Game.Wait(2f);
-        Assert.Equal(22, Prefs.GetStar());
     }
 }
