@@ -71,10 +71,10 @@ public class GameSceneManager : Singleton<GameSceneManager> {
       if (disableTouch) {
         return;
       }
-      // Back closes the topmost popup first; a screen is popped only when no popup is open and no
-      // quiz is in play.
+      // Back goes to the topmost popup first, closing it when its BackKeyState allows; a screen is
+      // popped only when no popup is open and no quiz is in play.
       if (Singleton<PopupManager>.Instance.popupStack.Count > 0) {
-        Singleton<PopupManager>.Instance.PopHidePopup();
+        Singleton<PopupManager>.Instance.BackKeyHidePopup();
       }
       else {
         if (!Singleton<InGameManager>.Instance.IsPlaying) {

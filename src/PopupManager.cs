@@ -167,6 +167,13 @@ public class PopupManager : Singleton<PopupManager> {
     PopDimming();
   }
 
+  // Back closes the top popup only when that popup allows it.
+  public void BackKeyHidePopup() {
+    if (popupDic[popupStack.Peek()].BackKeyState) {
+      PopHidePopup();
+    }
+  }
+
   bool IsInPopupDic(PopupType checkType) {
     foreach (KeyValuePair<PopupType, PopupBase> entry in popupDic) {
       if (checkType == entry.Key) {

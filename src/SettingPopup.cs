@@ -18,6 +18,11 @@ public class SettingPopup : PopupBase
     [SerializeField]
     private Toggle bgmToggle;
 
+    public SettingPopup()
+    {
+        BackKeyState = true;
+    }
+
     public override void PreInit()
     {
         base.PreInit();

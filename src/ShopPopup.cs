@@ -21,6 +21,11 @@ public class ShopPopup : PopupBase
 
     private List<ShopProductItem> productItemList;
 
+    public ShopPopup()
+    {
+        BackKeyState = true;
+    }
+
     public override void PreInit()
     {
         base.PreInit();

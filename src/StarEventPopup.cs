@@ -1,3 +1,7 @@
 public class StarEventPopup : PopupBase
 {
+    public StarEventPopup()
+    {
+        BackKeyState = true;
+    }
 }

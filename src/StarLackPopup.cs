@@ -6,6 +6,11 @@ public class StarLackPopup : PopupBase
     [SerializeField]
     private Text descText;
 
+    public StarLackPopup()
+    {
+        BackKeyState = true;
+    }
+
     public override void PreInit()
     {
         base.PreInit();

@@ -233,10 +233,12 @@ public class JobTests : GameTest
         Assert.Contains("* interstitial shown (IronSource)", ad);
         Assert.Contains("music paused", ad);
         Assert.Contains("banner hidden", ad);
-        Game.Wait(1.5f);
+        Game.Wait(0.9f);
         string after = Screen();
         Assert.Contains("music playing", after);
         Assert.Contains("banner shown", after);
+        Assert.Contains("스테이지 2-2", after);
+        Assert.DoesNotContain("[NextButton]", after);
     }
 
     [Fact]
@@ -249,6 +251,10 @@ public class JobTests : GameTest
         EnterStage(1);
         Back();
         Assert.Contains("[AnswerButton]", Screen());
+        Tap(Singleton<QuizDataManager>.Instance.quizData[0].examples.First(e => e != Answer(1)));
+        Back();
+        Assert.Contains("== RetryPopup ==", Screen());
+        Tap("RetryButton", 2f);
         Tap(Answer(1), 4f);
         Back();
         Assert.Contains("== StageSelectScene ==", Screen());

@@ -48,12 +48,12 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
-        // The ad closes about a second later, on a frame, never inside this call.
+        // The ad closes half a second later, on a frame, never inside this call.
         public void Show()
         {
             loaded = false;
             Engine.Records.Add("interstitial shown (AdMob)");
-            closings.Add(new KeyValuePair<float, InterstitialAd>(Time.time + 1f, this));
+            closings.Add(new KeyValuePair<float, InterstitialAd>(Time.time + 0.5f, this));
         }
 
         private static void OnTicked()

@@ -68,10 +68,10 @@ public class IronSource
     {
     }
 
-    // The ad closes about a second later, on a frame, never inside the show call.
+    // The ad closes half a second later, on a frame, never inside the show call.
     private static void CloseLater(Action close)
     {
-        closings.Add(new KeyValuePair<float, Action>(Time.time + 1f, close));
+        closings.Add(new KeyValuePair<float, Action>(Time.time + 0.5f, close));
     }
 
     private static void OnTicked()
