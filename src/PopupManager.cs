@@ -5,8 +5,8 @@ using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows popups one at a time as a stack, each over its own dimming image. Back and PopHidePopup
-/// close the most recent popup first.
+/// Shows popups one at a time as a stack, each over its own dimming image. PopHidePopup closes the
+/// most recent popup first; back does so only when that popup's BackKeyState is true.
 /// </summary>
 public class PopupManager : Singleton<PopupManager> {
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,8 @@ public abstract class GameTest : IDisposable
 
     // The right answer of a normal quiz (1-based number), as the quiz set holds it.
     protected static string Answer(int quizNum) { return Singleton<QuizDataManager>.Instance.quizData[quizNum - 1].answer; }
+
+    protected static string WrongAnswer(QuizData q) { return q.examples.First(e => e != q.answer); }
 
     public void Dispose()
     {

@@ -81,7 +81,7 @@ public class JobTests : GameTest
     {
         Start();
         EnterStage(1);
-        Tap(Singleton<QuizDataManager>.Instance.quizData[0].examples.First(e => e != Answer(1)));
+        Tap(WrongAnswer(Singleton<QuizDataManager>.Instance.quizData[0]));
         string wrong = Screen();
         Assert.Contains("(wrong)", wrong);
         Assert.Contains("== RetryPopup ==\n[RetryButton] 다시 풀기\n[ExitButton] 나가기", wrong);
@@ -251,7 +251,7 @@ public class JobTests : GameTest
         EnterStage(1);
         Back();
         Assert.Contains("[AnswerButton]", Screen());
-        Tap(Singleton<QuizDataManager>.Instance.quizData[0].examples.First(e => e != Answer(1)));
+        Tap(WrongAnswer(Singleton<QuizDataManager>.Instance.quizData[0]));
         Back();
         Assert.Contains("== RetryPopup ==", Screen());
         Tap("RetryButton", 2f);

@@ -10,8 +10,6 @@ public class RuleTests : GameTest
 
     static QuizData Holiday(int num) { return Quizzes.samilJeolQuizData[num - 1]; }
 
-    static string WrongAnswer(QuizData q) { return q.examples.First(e => e != q.answer); }
-
     // Answers the shown quiz with the label given, then waits for the result or the retry popup.
     static void Solve(string label, float resultWait = 6f)
     {
