@@ -27,13 +27,15 @@ public class CountryManager : Singleton<CountryManager>
         {
             case SystemLanguage.Korean:
                 LanguageManager.Instance.ChangeLanguage("ko");
-                // Only Japanese devices keep the Japanese font. Clearing it lets
-                // UnloadUnusedAssets below release it if nothing else holds it.
-                japaneaseFont = null;
+                // The Japanese font is kept only where a Japanese device or quiz needs it. Clearing
+                // it lets UnloadUnusedAssets below release it if nothing else holds it.
+                if (GlobalValue.constData.quizLang != SystemLanguage.Japanese)
+                    japaneaseFont = null;
                 break;
             case SystemLanguage.English:
                 LanguageManager.Instance.ChangeLanguage("en");
-                japaneaseFont = null;
+                if (GlobalValue.constData.quizLang != SystemLanguage.Japanese)
+                    japaneaseFont = null;
                 break;
             case SystemLanguage.Japanese:
                 LanguageManager.Instance.ChangeLanguage("ja");

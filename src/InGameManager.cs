@@ -207,9 +207,8 @@ public class InGameManager : Singleton<InGameManager>
             case GameEndType.CorrectAnswer:
                 
 
-                // The holiday check reads currStageLevel even for bookmark replays, while
-                // InitAndStartGame used bookmarkIsSamiljeol there.
-                bool isSammiljeol = GlobalValue.currStageLevel.stageIdx == -1;
+                // Bookmark replays take the holiday flag of the bookmark, as InitAndStartGame does.
+                bool isSammiljeol = GlobalValue.inGameType == InGameType.Bookmark ? GlobalValue.bookmarkIsSamiljeol : GlobalValue.currStageLevel.stageIdx == -1;
 
                 int currRewardStarCnt;
 

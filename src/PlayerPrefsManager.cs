@@ -204,13 +204,9 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
     return adVideoInfoCache;
   }
 
-  /// <summary>
-  /// The value returned by GetAdVideoInfo is overwritten right away, and adVideoInfoCache is not
-  /// updated by this method.
-  /// </summary>
   public void SetAdVideoInfo(GarmeRen.AdVideoInfo newAdVideoInfo) {
     GarmeRen.AdVideoInfo adVideoInfo = GetAdVideoInfo();
-    adVideoInfo = newAdVideoInfo;
+    adVideoInfo = adVideoInfoCache = newAdVideoInfo;
     ES2.Save<GarmeRen.AdVideoInfo>(adVideoInfo, adVideoFilePath);
   }
 

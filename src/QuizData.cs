@@ -72,7 +72,7 @@ public struct QuizData
     public void CreateTextOXQuizDummyData()
     {
         quizType = QuizType.TextQuiz;
-        ansType = AnsType.TwoAns;
+        ansType = AnsType.OXAns;
         desc = "이것은 OX 퀴즈이다";
         tip = "OX 팁";
         answer = "O";

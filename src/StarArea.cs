@@ -19,6 +19,8 @@ public class StarArea : MonoBehaviour
     /// every tween step.
     /// </summary>
     private int currStar;
+    private Tween starTween;
+    private Coroutine loseStarRoutine;
 
     public int CurrStar
     {
@@ -47,12 +49,13 @@ public class StarArea : MonoBehaviour
 
     /// <summary>
     /// Tweens the displayed count as an int, so going from 10 to 15 over 0.5s shows intermediate
-    /// values such as 12. Calling again while a tween runs starts a second tween on the same
-    /// property.
+    /// values such as 12. Calling again while a tween runs kills it, so the newest value is the one
+    /// left on the label.
     /// </summary>
     public void ChangeStarValue(int newValue, float delay = 0f, float changeTime = 0.5f)
     {
-        DOTween.To(() => CurrStar, x => CurrStar = x, newValue, changeTime).SetDelay(delay);
+        starTween.Kill();
+        starTween = DOTween.To(() => CurrStar, x => CurrStar = x, newValue, changeTime).SetDelay(delay);
     }
 
     /// <summary>
@@ -73,8 +76,9 @@ public class StarArea : MonoBehaviour
     public void ChangeStarWithLoseAnimation(int newValue)
     {
         ChangeStarValue(newValue, 0.5f, 0.5f);
-        StopAllCoroutines();
-        StartCoroutine(LoseStar());
+        if (loseStarRoutine != null)
+            StopCoroutine(loseStarRoutine);
+        loseStarRoutine = StartCoroutine(LoseStar());
     }
 
     public Vector2 GetStarIconPos()

@@ -66,9 +66,10 @@ public class TitleScene : SceneBase
         //타이틀이 전으로 가기 버튼 // 처음 상태로 가기 버튼
         if(isFirst)        
         {
-            // Leaving in mid-intro jumps the animation to its last frame, so a return shows the
-            // finished pose.
+            // Leaving in mid-intro jumps the animation to its last frame, applied at once before
+            // the Animator is disabled, so a return shows the finished pose.
             titleAni.Play("Intro", 0, 1.0f);
+            titleAni.Update(0f);
             titleAni.enabled = false;           //애니메이션 도중에 꺼준다.
             isFirst = false;
         }

@@ -206,7 +206,7 @@ public class JobTests : GameTest
         for (int i = 0; i < 3; i++) Tap("AdButton", 1.5f);
         Assert.Equal(119, Prefs.GetStar());
         Assert.Contains("[AdButton: disabled] 0:59:5", Screen());
-        Prefs.GetAdVideoInfo().resetTime = DateTime.Now.AddSeconds(-1.5);
+        Prefs.GetAdVideoInfo().resetTime = DateTime.Now.AddSeconds(-60.5);
         Game.Wait(0.1f);
         Assert.Contains("[AdButton] 광고 보고 별 받기", Screen());
         Assert.Equal(0, Prefs.GetAdVideoInfo().todayAdCount);

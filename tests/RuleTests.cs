@@ -198,6 +198,15 @@ public class RuleTests : GameTest
         Solve(WrongAnswer(Quizzes.quizData[3]));
         Assert.Equal(0, Prefs.GetStar());
         Assert.Contains("[StarArea] 0", Screen());
+
+        // Stars bought while the loss still counts down: the label ends on the saved count.
+        UnityEngine.Purchasing.UnityPurchasing.PayForTest(true);
+        Game.Tap("RetryButton");
+        Solve(WrongAnswer(Quizzes.quizData[3]), 0.05f);
+        Game.Tap("StarArea");
+        Game.Tap("BuyButton");
+        Game.Wait(2f);
+        Assert.Contains("[StarArea] 30", Screen());
     }
 
     // --- Holiday index ---

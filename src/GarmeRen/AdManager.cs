@@ -131,7 +131,7 @@ namespace GarmeRen
         #region IronSource
         private void InitIronSource()
         {
-            IronSource.Agent.init(ironAndAppId, GetIronSourceAdUnits());
+            IronSource.Agent.init(Application.platform == RuntimePlatform.IPhonePlayer ? ironIosAppId : ironAndAppId, GetIronSourceAdUnits());
 
             if (isShowInter)
                 IronSource.Agent.loadInterstitial();
@@ -144,6 +144,8 @@ namespace GarmeRen
 
             IronSourceEvents.onInterstitialAdClosedEvent += OnIntersitialClose;
             IronSourceEvents.onRewardedVideoAdRewardedEvent += OnRewardViedeoEvent;
+            IronSourceEvents.onRewardedVideoAdClosedEvent += () => isRewardVideoPlaying = false;
+            IronSourceEvents.onRewardedVideoAdShowFailedEvent += (IronSourceError error) => isRewardVideoPlaying = false;
             IronSource.Agent.loadInterstitial();
         }
         #endregion
@@ -168,7 +170,7 @@ namespace GarmeRen
         private void RequestAdMobIntersitial()
         {
             AdRequest request = new AdRequest.Builder().AddKeyword("game").Build();
-            adMobInter = new InterstitialAd(admobAndInfo.interID);
+            adMobInter = new InterstitialAd(Application.platform == RuntimePlatform.IPhonePlayer ? admobIosInfo.interID : admobAndInfo.interID);
             adMobInter.OnAdClosed += (object sender, EventArgs e) => OnIntersitialClose();
             adMobInter.LoadAd(request);
         }
@@ -178,7 +180,7 @@ namespace GarmeRen
             if (admobBanner == null)
             {
                 AdRequest request = new AdRequest.Builder().AddKeyword("game").Build();
-                admobBanner = new BannerView(admobAndInfo.bannerID, AdSize.Banner, AdPosition.Bottom);
+                admobBanner = new BannerView(Application.platform == RuntimePlatform.IPhonePlayer ? admobIosInfo.bannerID : admobAndInfo.bannerID, AdSize.Banner, AdPosition.Bottom);
                 admobBanner.LoadAd(request);
             }
         }
@@ -204,7 +206,7 @@ namespace GarmeRen
 
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                if ((DateTime.Now - adVideoCache.resetTime).Seconds >= 1)
+                if ((DateTime.Now - adVideoCache.resetTime).TotalSeconds >= 1)
                 {
                     adVideoCache.resetTime = DateTime.Now.AddHours(adCoolTimeHour);
                     adVideoCache.todayAdCount = 0;
@@ -282,7 +284,7 @@ namespace GarmeRen
 
         private void ShowAdMobInter(bool isFirstCheckIron)
         {
-            if (adMobInter.IsLoaded())
+            if (adMobInter != null && adMobInter.IsLoaded())
             {
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {

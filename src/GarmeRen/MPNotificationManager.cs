@@ -29,6 +29,9 @@ namespace GarmeRen
 
         public static void CancelAll()
         {
+            if (Application.platform != RuntimePlatform.Android)
+                return;
+
             AndroidJavaClass notifierClass = new AndroidJavaClass(FullClassName);
             notifierClass.CallStatic("CancelAllNotifications");
         }
@@ -100,7 +103,7 @@ namespace GarmeRen
 
         public static void StartNotification(string push1, string push2)
         {
-            if (!isInit)
+            if (!isInit || Application.platform != RuntimePlatform.Android)
                 return;
 
             CancelAll();

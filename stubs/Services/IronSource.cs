@@ -57,6 +57,7 @@ public class IronSource
         {
             Engine.Records.Add("rewarded video closed, rewarded");
             IronSourceEvents.RaiseRewardedVideoAdRewarded(new IronSourcePlacement(placementName, "reward", 1));
+            IronSourceEvents.RaiseRewardedVideoAdClosed();
         });
     }
 
@@ -90,6 +91,9 @@ public static class IronSourceEvents
 {
     public static event Action onInterstitialAdClosedEvent;
     public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
+    public static event Action onRewardedVideoAdClosedEvent;
+    // Never raised: the stand-in's videos always play.
+    public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 
     static IronSourceEvents()
     {
@@ -98,6 +102,8 @@ public static class IronSourceEvents
         {
             onInterstitialAdClosedEvent = null;
             onRewardedVideoAdRewardedEvent = null;
+            onRewardedVideoAdClosedEvent = null;
+            onRewardedVideoAdShowFailedEvent = null;
         };
     }
 
@@ -110,12 +116,21 @@ public static class IronSourceEvents
     {
         onRewardedVideoAdRewardedEvent?.Invoke(placement);
     }
+
+    internal static void RaiseRewardedVideoAdClosed()
+    {
+        onRewardedVideoAdClosedEvent?.Invoke();
+    }
 }
 
 public static class IronSourceAdUnits
 {
     public const string REWARDED_VIDEO = "rewardedVideo";
     public const string INTERSTITIAL = "interstitial";
+}
+
+public class IronSourceError
+{
 }
 
 public class IronSourcePlacement

@@ -92,6 +92,11 @@ namespace UnityEngine
             if (enabled) playing.Add(this);
         }
 
+        // Evaluates the Animator at once; Play already applies here and no pose is kept, so nothing is left to do.
+        public void Update(float deltaTime)
+        {
+        }
+
         internal override void OnEnabledChanged()
         {
             if (!enabled) playing.Remove(this);
