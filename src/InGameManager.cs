@@ -41,7 +41,7 @@ public class InGameManager : Singleton<InGameManager>
     /// <summary>
     /// Runs once for setup; it clears the retry flag so the first quiz shows the stage intro.
     /// </summary>
-    public new void PreInitGameMgr()
+    public void PreInitGameMgr()
     {
         quizBoard.PreInit();
         gameTimer.PreInit();
@@ -227,7 +227,7 @@ public class InGameManager : Singleton<InGameManager>
                         resultArea.InitResultArea(currRewardStarCnt, currRewardStarCnt + addedReward, curQuizNum);
                     }
                     else
-                        resultArea.InitResultArea(currRewardStarCnt, currRewardStarCnt + (GameExtentions.IsLast(GlobalValue.currStageLevel) ? GlobalValue.constData.rewardStarFromOneQuiz : 0), curQuizNum);
+                        resultArea.InitResultArea(currRewardStarCnt, currRewardStarCnt + (GlobalValue.currStageLevel.IsLast() ? GlobalValue.constData.rewardStarFromOneQuiz : 0), curQuizNum);
 
                 }
                 else if (GlobalValue.inGameType == InGameType.Bookmark)
