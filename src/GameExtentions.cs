@@ -6,8 +6,7 @@ public static class GameExtentions
     {
         Color32 color32 = color;
         // Alpha comes last, e.g. opaque red gives "#FF0000FF".
-        string hex = string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, color32.a);
-        return hex;
+        return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", color32.r, color32.g, color32.b, color32.a);
     }
 
     public static bool IsLast(this StageLevel sl)

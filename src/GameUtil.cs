@@ -209,8 +209,7 @@ public static class GameUtil
 
         try
         {
-            T value = ES2.Load<T>(identifier);
-            return value;
+            return ES2.Load<T>(identifier);
         }
         catch
         {

@@ -198,16 +198,14 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
       return adVideoInfoCache;
     }
 
-    GarmeRen.AdVideoInfo adVideoInfo = ES2Load<GarmeRen.AdVideoInfo>(adVideoFilePath, InitAdVideoInfo());
-    adVideoInfoCache = adVideoInfo;
+    adVideoInfoCache = ES2Load<GarmeRen.AdVideoInfo>(adVideoFilePath, InitAdVideoInfo());
 
     return adVideoInfoCache;
   }
 
   public void SetAdVideoInfo(GarmeRen.AdVideoInfo newAdVideoInfo) {
-    GarmeRen.AdVideoInfo adVideoInfo = GetAdVideoInfo();
-    adVideoInfo = adVideoInfoCache = newAdVideoInfo;
-    ES2.Save<GarmeRen.AdVideoInfo>(adVideoInfo, adVideoFilePath);
+    adVideoInfoCache = newAdVideoInfo;
+    ES2.Save(adVideoInfoCache, adVideoFilePath);
   }
 
   public List<int> GetBookmarkNumList() {
@@ -215,8 +213,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
       return bookmarkNumListCache;
     }
 
-    List<int> bookmarkNumList = ES2LoadList<int>(bookmarkNumFilePath, InitbookmarkNumList());
-    bookmarkNumListCache = bookmarkNumList;
+    bookmarkNumListCache = ES2LoadList<int>(bookmarkNumFilePath, InitbookmarkNumList());
 
     return bookmarkNumListCache;
   }
@@ -226,8 +223,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
       return bookmarkIsSamiljeolListCache;
     }
 
-    List<bool> bookmarkSamiljeolList = ES2LoadList<bool>(bookmarkIsSamiljeolPath, InitBookmarkSamiljeolList());
-    bookmarkIsSamiljeolListCache = bookmarkSamiljeolList;
+    bookmarkIsSamiljeolListCache = ES2LoadList<bool>(bookmarkIsSamiljeolPath, InitBookmarkSamiljeolList());
 
     return bookmarkIsSamiljeolListCache;
   }
@@ -357,8 +353,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
     if (userInfoCache != null) {
       return userInfoCache;
     }
-    var user = ES2Load<UserInfo>(userInfoFilePath, InitUserInfo());
-    userInfoCache = user;
+    userInfoCache = ES2Load<UserInfo>(userInfoFilePath, InitUserInfo());
     return userInfoCache;
   }
 
@@ -368,8 +363,7 @@ public class PlayerPrefsManager : Singleton<PlayerPrefsManager> {
   }
 
   List<int> InitbookmarkNumList() {
-    var list = new List<int>();
-    return list;
+    return new List<int>();
   }
 
   List<bool> InitBookmarkSamiljeolList() {

@@ -193,8 +193,7 @@ namespace GarmeRen
             {
                 for (int iterIdx = 0; iterIdx < adTimeButtonList.Count; iterIdx++)
                 {
-                    var iter = adTimeButtonList[iterIdx];
-                    iter.ButtonEnable(false);
+                    adTimeButtonList[iterIdx].ButtonEnable(false);
                 }
             }
         }
@@ -214,8 +213,7 @@ namespace GarmeRen
                     global::Singleton<PlayerPrefsManager>.Instance.SetAdVideoInfo(adVideoCache); //재시작 유도하기위해 호출
                     for (int iterIdx = 0; iterIdx < adTimeButtonList.Count; iterIdx++)
                     {
-                        var iter = adTimeButtonList[iterIdx];
-                        iter.ButtonEnable(true);
+                        adTimeButtonList[iterIdx].ButtonEnable(true);
                     }
                 }
             }
@@ -352,8 +350,7 @@ namespace GarmeRen
             {
                 for (int iterIdx = 0; iterIdx < adTimeButtonList.Count; iterIdx++)
                 {
-                    var iter = adTimeButtonList[iterIdx];
-                    iter.ButtonEnable(false);
+                    adTimeButtonList[iterIdx].ButtonEnable(false);
                 }
             }
 

@@ -74,23 +74,22 @@ namespace GarmeRen
 
         private static int SendCustom(NotificationParams notificationParams)
         {
-            var @params = notificationParams;
-            var delay = (long)@params.Delay.TotalMilliseconds;
+            var delay = (long)notificationParams.Delay.TotalMilliseconds;
 
             AndroidJavaClass notifierClass = new AndroidJavaClass(FullClassName);
             notifierClass.CallStatic(
                 "SetNotification",
-                @params.Id,
+                notificationParams.Id,
                 delay,
-                @params.Title,
-                @params.Message,
-                @params.Ticker,
-                @params.Sound ? 1 : 0,
-                @params.Vibrate ? 1 : 0,
-                @params.Light ? 1 : 0,
-                @params.LargeIcon,
-                GetSmallIconName(@params.SmallIcon),
-                ColotToInt(@params.SmallIconColor),
+                notificationParams.Title,
+                notificationParams.Message,
+                notificationParams.Ticker,
+                notificationParams.Sound ? 1 : 0,
+                notificationParams.Vibrate ? 1 : 0,
+                notificationParams.Light ? 1 : 0,
+                notificationParams.LargeIcon,
+                GetSmallIconName(notificationParams.SmallIcon),
+                ColotToInt(notificationParams.SmallIconColor),
                 MainActivityClassName
             );
 
