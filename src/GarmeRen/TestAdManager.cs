@@ -36,7 +36,7 @@ namespace GarmeRen
             Debug.Log("HAHA");
         }
 
-        public void OnRewarded(IronSourcePlacement aa)
+        public void OnRewarded(IronSourcePlacement placement)
         {
 
         }
