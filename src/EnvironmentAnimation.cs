@@ -12,7 +12,7 @@ public class EnvironmentAnimation : MonoBehaviour
     public Transform[] moonLights;      //달 부분
 
     /// <summary>
-    /// These arrays are sized but never filled in the shown code.
+    /// These arrays are sized but never filled.
     /// </summary>
     public Tweener[] lightScaleTweener;
     public Tweener[] moonLightTweener;

@@ -2,7 +2,7 @@ using UnityEngine;
 using frame8.ScrollRectItemsAdapter.Util.GridView;
 
 /// <summary>
-/// Grid settings for the stage list; the two flags are not read in the shown code.
+/// Grid settings for the stage list; the two flags are not read.
 /// </summary>
 [System.Serializable]
 public class StageGridParams : GridParams
